@@ -139,7 +139,7 @@ namespace ZENLEREX.Win.Common
 			if (InputControl is InputComboBox)
 			{
 				InputComboBox ComboBoxControl = (InputComboBox)InputControl;
-				ComboBoxControl.SelectedIndex = StyleFlag(InputControl, "Required") && ComboBoxControl.Items.Count > 0 ? 0 : -1;
+				ComboBoxControl.Value = StyleFlag(InputControl, "Required") && ComboBoxControl.Items.Count > 0 ? ((DataView)ComboBoxControl.DataSource)[0][ComboBoxControl.ValueMember].ToString() : "";
 			}
 			else if (!(InputControl is Button))
 				SetInputValue(InputControl, "");

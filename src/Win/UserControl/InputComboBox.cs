@@ -26,6 +26,8 @@ namespace ZENLEREX.Win.UserControl
 				for (int i = 0; i < dv.Count; i++)
 					if (dv[i][ValueMember].ToString().Trim() == value.Trim())
 						Index = i;
+				// 绑定数据源时置 -1 会回到第一项，需再置一次
+				SelectedIndex = Index;
 				SelectedIndex = Index;
 			}
 		}
