@@ -54,7 +54,7 @@ namespace ZENLEREX.Client.Dev.Tests
 			});
 			thread.SetApartmentState(ApartmentState.STA);
 			thread.Start();
-			if (!thread.Join(120000))
+			if (!thread.Join(30000))
 				throw new TimeoutException("the UI thread did not finish");
 			if (error != null)
 				ExceptionDispatchInfo.Capture(error).Throw();
@@ -91,7 +91,8 @@ namespace ZENLEREX.Client.Dev.Tests
 					FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
 					if (text != null)
 						Messages.Add((string)text.GetValue(f));
-					Answers.Dequeue()(f);
+					// not inside the tick: a modal window the answer opens needs the timer again
+					f.BeginInvoke(Answers.Dequeue(), f);
 					return;
 				}
 		}
