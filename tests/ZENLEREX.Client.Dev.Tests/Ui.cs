@@ -84,7 +84,9 @@ namespace ZENLEREX.Client.Dev.Tests
 		{
 			if (Answers.Count == 0)
 				return;
-			foreach (Form f in OpenForms())
+			List<Form> forms = OpenForms();
+			forms.Reverse();	// the newest first: a message box shown while its form loads
+			foreach (Form f in forms)
 				if (f.Modal && f.Visible && !Answered.Contains(f))
 				{
 					Answered.Add(f);
