@@ -218,5 +218,37 @@ namespace ZENLEREX.Win.Common
 					SetInputValue(InputControl, dt.Rows[0][InputControl.Name].ToString());
 			}
 		}
+
+		/// <summary>
+		/// 窗体顶部的工具栏
+		/// </summary>
+		internal static ToolBar ToolBarInitialize(ImageList ImageListBase)
+		{
+			ToolBar ToolBarBase = new ToolBar();
+			ToolBarBase.ImageList = ImageListBase;
+			ToolBarBase.Appearance = ToolBarAppearance.Flat;
+			ToolBarBase.TextAlign = ToolBarTextAlign.Right;
+			ToolBarBase.Dock = DockStyle.Top;
+			return ToolBarBase;
+		}
+
+		/// <summary>
+		/// dt 的各行按主键替换或加入 QueryData
+		/// </summary>
+		internal static void UpdateQueryData(DataTable QueryData, string KeyName, DataTable dt)
+		{
+			foreach (DataRow Source in dt.Rows)
+			{
+				DataRow Row = null;
+				foreach (DataRow dr in QueryData.Rows)
+					if (dr[KeyName].ToString() == Source[KeyName].ToString())
+						Row = dr;
+				if (Row == null)
+					Row = QueryData.Rows.Add();
+				foreach (DataColumn dc in QueryData.Columns)
+					if (dt.Columns.Contains(dc.ColumnName))
+						Row[dc] = Source[dc.ColumnName];
+			}
+		}
 	}
 }

@@ -37,11 +37,7 @@ namespace ZENLEREX.Win.Frm
 		public FrmBill()
 		{
 			imageListBase = new ImageList();
-			toolBarBase = new ToolBar();
-			toolBarBase.ImageList = imageListBase;
-			toolBarBase.Appearance = ToolBarAppearance.Flat;
-			toolBarBase.TextAlign = ToolBarTextAlign.Right;
-			toolBarBase.Dock = DockStyle.Top;
+			toolBarBase = CommonProcess.ToolBarInitialize(imageListBase);
 			InputPanel = new Panel();
 			InputPanel.Dock = DockStyle.Fill;
 			InputPanel.AutoScroll = true;
@@ -214,15 +210,8 @@ namespace ZENLEREX.Win.Frm
 			string sKey = ServerReturnDataSet.Tables["CurrentID"].Rows[0]["Value"].ToString();
 			QueryCondition = KeyCondition(sKey, Saved.Columns.Contains(QueryConditionComObjectCode) ? Saved.Rows[0][QueryConditionComObjectCode].ToString() : "");
 			DataSet QueryDataSet;
-			if (QueryData != null && QueryOperation(ServerQueryOperationObjectCode, out QueryDataSet) && QueryDataSet.Tables[MainTableName].Rows.Count > 0)
-			{
-				DataRow Row = FindQueryDataRow(sKey);
-				if (Row == null)
-					Row = QueryData.Rows.Add();
-				foreach (DataColumn dc in QueryData.Columns)
-					if (QueryDataSet.Tables[MainTableName].Columns.Contains(dc.ColumnName))
-						Row[dc] = QueryDataSet.Tables[MainTableName].Rows[0][dc.ColumnName];
-			}
+			if (QueryData != null && QueryOperation(ServerQueryOperationObjectCode, out QueryDataSet))
+				CommonProcess.UpdateQueryData(QueryData, QueryConditionObjectCode, QueryDataSet.Tables[MainTableName]);
 			return true;
 		}
 
@@ -294,14 +283,6 @@ namespace ZENLEREX.Win.Frm
 			return true;
 		}
 		#endregion
-
-		private DataRow FindQueryDataRow(string sKey)
-		{
-			foreach (DataRow dr in QueryData.Rows)
-				if (dr[QueryConditionObjectCode].ToString() == sKey)
-					return dr;
-			return null;
-		}
 
 		private DataTable KeyCondition(string sKey, string sComKey)
 		{

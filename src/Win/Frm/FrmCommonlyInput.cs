@@ -193,18 +193,7 @@ namespace ZENLEREX.Win.Frm
 		/// </summary>
 		public void UpdateQueryData(DataTable dt)
 		{
-			foreach (DataRow Source in dt.Rows)
-			{
-				DataRow Row = null;
-				foreach (DataRow dr in QueryData.Rows)
-					if (dr[QueryConditionObjectCode].ToString() == Source[QueryConditionObjectCode].ToString())
-						Row = dr;
-				if (Row == null)
-					Row = QueryData.Rows.Add();
-				foreach (DataColumn dc in QueryData.Columns)
-					if (dt.Columns.Contains(dc.ColumnName))
-						Row[dc] = Source[dc.ColumnName];
-			}
+			CommonProcess.UpdateQueryData(QueryData, QueryConditionObjectCode, dt);
 		}
 	}
 }

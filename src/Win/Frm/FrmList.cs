@@ -38,11 +38,7 @@ namespace ZENLEREX.Win.Frm
 		public FrmList()
 		{
 			imageListBase = new ImageList();
-			toolBarBase = new ToolBar();
-			toolBarBase.ImageList = imageListBase;
-			toolBarBase.Appearance = ToolBarAppearance.Flat;
-			toolBarBase.TextAlign = ToolBarTextAlign.Right;
-			toolBarBase.Dock = DockStyle.Top;
+			toolBarBase = CommonProcess.ToolBarInitialize(imageListBase);
 			TitleBar = new Panel();
 			TitleBar.Dock = DockStyle.Top;
 			gridQuery1 = new GridQuery();
