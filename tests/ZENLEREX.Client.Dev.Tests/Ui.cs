@@ -47,6 +47,7 @@ namespace ZENLEREX.Client.Dev.Tests
 						timer.Stop();
 						foreach (Form f in new List<Form>(OpenForms()))
 							f.Dispose();
+						File.Delete(DataFile);
 					}
 					Assert.Empty(Answers);
 				}
