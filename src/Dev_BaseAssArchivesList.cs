@@ -96,7 +96,7 @@ namespace ZENLEREX.Client.Dev
                 AddForm.MdiParent = this.MdiParent; 
                 AddForm.Show();
             }
-            else AddForm.ShowDialog();
+            else { AddForm.ShowDialog(); AddForm.Dispose(); }
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace ZENLEREX.Client.Dev
                 AddForm.MdiParent = this.MdiParent; 
                 AddForm.Show();
             }
-            else AddForm.ShowDialog();        }
+            else { AddForm.ShowDialog(); AddForm.Dispose(); }        }
 
         /// <summary>
         /// 查询条件弹出窗口

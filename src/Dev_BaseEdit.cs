@@ -741,7 +741,11 @@ namespace ZENLEREX.Client.Dev
                 }
 			}
 			else
+			{
+				//取不到占用情况时按已占用锁定
+				bReduceChange=bDeptChange=bPlaceChange=true;
 				MessageWindow.Show(ServerReinfo.Tables["Exception"].Rows[0]["Message"].ToString().Trim(),StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
+			}
 		}
 
 
@@ -754,7 +758,7 @@ namespace ZENLEREX.Client.Dev
 		{
 			// Puts the record in edit mode with fields locked by their use elsewhere. Change()
 			// runs first so the three flags reflect the current DevCode. If the server call fails,
-			// the flags keep the values from the previous edit, so the locks can be stale.
+			// all three are set, so every field that usage can lock stays locked.
 			InputCheckBox ReduceFlagCheckBox=(InputCheckBox)FindControl("ReduceFlag");
 			MyInputText ReduceDate=(MyInputText)FindControl("ReduceDate");
 			MyInputText DeptCode=(MyInputText)FindControl("DeptCode");

@@ -253,6 +253,7 @@ namespace ZENLEREX.Client.Dev
 			else
 			{
 				f.ShowDialog();
+				f.Dispose();
 			}
 		}
 		//model ==0 Copy ;1 edit	,Copy 当前行编辑模式为复制时代表是否复制隐藏字段
@@ -283,6 +284,7 @@ namespace ZENLEREX.Client.Dev
 			else
 			{
 				f.ShowDialog();
+				f.Dispose();
 			}
 		}
 
@@ -377,7 +379,7 @@ namespace ZENLEREX.Client.Dev
 					break;
 				case Keys.F://ctrl+F 查询
 					if ((ModifierKeys & Keys.Control) == Keys.Control)
-						if (BrowseButton.Enabled)
+						if (QueryButton.Enabled)
 							QueryButtonOperation(true);
 					break;
 				case Keys.C://ctrl+C 复制

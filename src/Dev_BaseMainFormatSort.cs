@@ -69,11 +69,13 @@ namespace ZENLEREX.Client.Dev
 		}
 
 		/// <summary>
-		/// An item must be selected: SelectedIndex picks the matching DataView row, whose
-		/// GroupInputCode sets the edit form's input styles.
+		/// An item must be selected, else the required-input warning shows and the dialog stays:
+		/// SelectedIndex picks the matching DataView row, whose GroupInputCode sets the edit
+		/// form's input styles.
 		/// </summary>
 		private void SaveButton_Click(object sender, System.EventArgs e)
 		{
+			if(!CommonlyInputDataValidity()) return;
 			InputComboBox ComboBoxControl=(InputComboBox)this.FindControl("MainFormatSortCode");
 			DataView dv=(DataView)ComboBoxControl.DataSource;
 			Dev_BaseEdit f=new Dev_BaseEdit();

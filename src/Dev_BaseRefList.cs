@@ -240,6 +240,7 @@ namespace ZENLEREX.Client.Dev
 				AddFrm.Show();
 			} else {
 				AddFrm.ShowDialog();
+				AddFrm.Dispose();
 			}	
 		}
 
@@ -285,6 +286,7 @@ namespace ZENLEREX.Client.Dev
 				BrowseFrm.Show();
 			} else {
 				BrowseFrm.ShowDialog();
+				BrowseFrm.Dispose();
 			}	
 	
 		}

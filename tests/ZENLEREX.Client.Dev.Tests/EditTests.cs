@@ -267,5 +267,25 @@ namespace ZENLEREX.Client.Dev.Tests
 				Assert.Equal(new[] { "D020" }, ListTests.Column(list, "DevCode"));
 			});
 		}
+
+		[Fact]
+		public void MainFormatSortWithNoCategoryWarnsAndStaysOpen()
+		{
+			Ui.Run(() =>
+			{
+				DataSet data = new DataSet();
+				data.ReadXml(Ui.DataFile);
+				data.Tables["Dev_MainFormatSort"].Rows.Clear();
+				data.WriteXml(Ui.DataFile, XmlWriteMode.WriteSchema);
+				StaticVariable.sZENLEREXWebService = new ZENLEREX.WebService.ZENLEREXWebService(Ui.DataFile);
+				Dev_BaseMainFormatSort dialog = new Dev_BaseMainFormatSort();
+				dialog.Show();
+				Ui.Answer(Ui.Ok);
+				Ui.Click(dialog, "确定(&O)");
+				Assert.Equal(new[] { "\"主档案格式类别\"不能为空！" }, Ui.Messages);
+				Assert.True(dialog.Visible);
+				Assert.Null(Ui.Find<Dev_BaseEdit>());
+			});
+		}
 	}
 }
