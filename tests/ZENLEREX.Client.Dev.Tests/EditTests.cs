@@ -1,4 +1,3 @@
-using System.Data;
 using System.Windows.Forms;
 using Xunit;
 using ZENLEREX.Win.Common;
@@ -223,11 +222,7 @@ namespace ZENLEREX.Client.Dev.Tests
 				Assert.Equal("请先查询主档案格式类别！", Ui.Messages[0]);
 				Assert.Null(Ui.Find<Dev_BaseEdit>());
 
-				DataSet data = new DataSet();
-				data.ReadXml(Ui.DataFile);
-				data.Tables["Sys_Right"].Clear();
-				data.WriteXml(Ui.DataFile, XmlWriteMode.WriteSchema);
-				StaticVariable.sZENLEREXWebService = new ZENLEREX.WebService.ZENLEREXWebService(Ui.DataFile);
+				Ui.ClearTable("Sys_Right");
 				Select(list, "D001");
 				Ui.Answer(Ui.Ok, Ui.Ok);
 				Ui.Tool(list, "CopyButton");
@@ -273,11 +268,7 @@ namespace ZENLEREX.Client.Dev.Tests
 		{
 			Ui.Run(() =>
 			{
-				DataSet data = new DataSet();
-				data.ReadXml(Ui.DataFile);
-				data.Tables["Dev_MainFormatSort"].Rows.Clear();
-				data.WriteXml(Ui.DataFile, XmlWriteMode.WriteSchema);
-				StaticVariable.sZENLEREXWebService = new ZENLEREX.WebService.ZENLEREXWebService(Ui.DataFile);
+				Ui.ClearTable("Dev_MainFormatSort");
 				Dev_BaseMainFormatSort dialog = new Dev_BaseMainFormatSort();
 				dialog.Show();
 				Ui.Answer(Ui.Ok);

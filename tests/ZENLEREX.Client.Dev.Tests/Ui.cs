@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -59,6 +60,16 @@ namespace ZENLEREX.Client.Dev.Tests
 				throw new TimeoutException("the UI thread did not finish");
 			if (error != null)
 				ExceptionDispatchInfo.Capture(error).Throw();
+		}
+
+		/// <summary>Empties a table of the data and restarts the server over it.</summary>
+		public static void ClearTable(string table)
+		{
+			DataSet data = new DataSet();
+			data.ReadXml(DataFile);
+			data.Tables[table].Clear();
+			data.WriteXml(DataFile, XmlWriteMode.WriteSchema);
+			StaticVariable.sZENLEREXWebService = new ZENLEREXWebService(DataFile);
 		}
 
 		/// <summary>Queues answers for the next modal windows, in the order they open.</summary>
