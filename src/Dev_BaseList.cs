@@ -242,7 +242,7 @@ namespace ZENLEREX.Client.Dev
 			f.sMainFormatSortCode = sMainFormatSortCode;
 			f.QueryCondition = this.BrowseRowQueryCondition;
 			f.QueryData = this.QueryReturnTable;
-			f.OperationState = 0;
+			f.OperationState = StaticVariable.OperationStateAdd;
 			// Inside an MDI parent the form opens modeless and this method returns at once;
 			// otherwise it blocks until the form closes.
 			if (this.MdiParent != null)
@@ -323,7 +323,7 @@ namespace ZENLEREX.Client.Dev
 
 		private void gridBaseSetQuery_DoubleClick(object sender, System.EventArgs e)
 		{
-			BrowseRowOperation(2,false);
+			BrowseRowOperation(StaticVariable.OperationStateView,false);
 		}
 
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -339,13 +339,13 @@ namespace ZENLEREX.Client.Dev
 			switch (e.Button.Tag.ToString())
 			{
 				case "CopyButton":		//复制按钮 
-					BrowseRowOperation(0, true);
+					BrowseRowOperation(StaticVariable.OperationStateAdd, true);
 					break;
 				case "AddButton":
 					AddRowOperation();
 					break;
 				case "BrowseButton":
-					BrowseRowOperation(2, false);
+					BrowseRowOperation(StaticVariable.OperationStateView, false);
 					break;
 				case "RefreshButton":		//刷新
 					QueryButtonOperation(false);
@@ -388,7 +388,7 @@ namespace ZENLEREX.Client.Dev
 						{
 							if (!SecurityOperation(sender, CopyButton.Tag.ToString()))
 								return;
-							BrowseRowOperation(0, true);
+							BrowseRowOperation(StaticVariable.OperationStateAdd, true);
 						}
 					break;
 				default:

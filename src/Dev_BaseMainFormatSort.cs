@@ -81,7 +81,7 @@ namespace ZENLEREX.Client.Dev
 			Dev_BaseEdit f=new Dev_BaseEdit();
 			f.sMainFormatSortCode=ComboBoxControl.Value.ToString().Trim();
 			f.InputTextStylesCode= dv[ComboBoxControl.SelectedIndex]["GroupInputCode"].ToString().Trim();
-            f.OperationState = 0;
+            f.OperationState = StaticVariable.OperationStateAdd;
             // Modal, so this dialog closes only after the edit form is closed.
             f.ShowDialog();
 			this.Close();

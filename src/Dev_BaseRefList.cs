@@ -230,8 +230,8 @@ namespace ZENLEREX.Client.Dev
 			AddFrm.sArSortCode =  comboBox.Value.ToString().Trim();
 			AddFrm.sDevCode = sDevCode;
 			AddFrm.QueryData = this.QueryReturnTable;
-			// State 0 opens the edit form for a new record; it shares this list's result table.
-			AddFrm.OperationState = 0;
+			// The Add state opens the edit form for a new record; it shares this list's result table.
+			AddFrm.OperationState = StaticVariable.OperationStateAdd;
 			// Inside an MDI host the form opens as a non-modal child; otherwise it opens as a
 			// modal dialog.
 			if(this.MdiParent != null) 
@@ -337,7 +337,7 @@ namespace ZENLEREX.Client.Dev
 
 		void btnShowCardBill_Click(object sender, EventArgs e)
 		{
-			this.BrowseRowOperation(2,false);
+			this.BrowseRowOperation(StaticVariable.OperationStateView,false);
 		}
 
 		private void BaseSettoolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -354,18 +354,18 @@ namespace ZENLEREX.Client.Dev
 			switch(e.Button.Tag.ToString() )
 			{
 				case "CopyButton":
-					// States passed to the card form: 0 with Copy makes a new record from the
-					// current one, 1 edits, 2 browses.
-					this.BrowseRowOperation(0,true);
+					// States passed to the card form: Add with Copy makes a new record from the
+					// current one, Edit edits, View browses.
+					this.BrowseRowOperation(StaticVariable.OperationStateAdd,true);
 					break;
 				case "AddButton":
 					this.AddRowOperation();
 					break;
 				case "UpdateButton":
-					this.BrowseRowOperation(1,false);
+					this.BrowseRowOperation(StaticVariable.OperationStateEdit,false);
 					break;
 				case "BrowseButton":
-					this.BrowseRowOperation(2,false);
+					this.BrowseRowOperation(StaticVariable.OperationStateView,false);
 					break;
 				case "DelButton":
 					this.DeleteButtonOperation();
@@ -413,7 +413,7 @@ namespace ZENLEREX.Client.Dev
 						{	
 							return;
 						}	
-						this.BrowseRowOperation(1,false);
+						this.BrowseRowOperation(StaticVariable.OperationStateEdit,false);
 					}	
 					break;
 				case Keys.C:
@@ -425,7 +425,7 @@ namespace ZENLEREX.Client.Dev
 						{	
 							return;
 						}	
-						this.BrowseRowOperation(0,true);
+						this.BrowseRowOperation(StaticVariable.OperationStateAdd,true);
 					}
 					break;
 					//<  F1－处理系统在线帮助
