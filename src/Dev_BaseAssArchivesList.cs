@@ -78,7 +78,7 @@ namespace ZENLEREX.Client.Dev
         /// </summary>
         private void AddRowOperation()
         {
-            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");;
+            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");
             DataView CommandDataView = (DataView)OperationComboBox.DataSource;
             // Nothing is done until an archive category is chosen; the selected category also
             // picks the input layout from its GroupInputCode column.
@@ -107,7 +107,7 @@ namespace ZENLEREX.Client.Dev
             // Returns when the grid has only fixed header rows or the cursor is on the last header
             // row, so a data row must be selected.
             if(this.gridQuery1.Rows.Count ==this.gridQuery1.Rows.Fixed || this.gridQuery1.Row == this.gridQuery1.Rows.Fixed -1 ) return;
-            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");;
+            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");
             DataView CommandDataView = (DataView)OperationComboBox.DataSource;
             if(OperationComboBox.Value.ToString().Trim()== "") return;
             // Builds the key condition (DevAssID) from the current grid row, so the edit form
@@ -156,7 +156,7 @@ namespace ZENLEREX.Client.Dev
         /// </summary>
         private void DeleteButtonOperation()
         {
-            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");;
+            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");
             DataView CommandDataView = (DataView)OperationComboBox.DataSource;
             if(OperationComboBox.Value.ToString().Trim()== "") return;
             // The delete request carries the selected category code so the server acts within that
@@ -436,7 +436,7 @@ namespace ZENLEREX.Client.Dev
         //重新调用查询结果
         private void Requery()
         {
-            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");;
+            InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");
             DataView CommandDataView = (DataView)OperationComboBox.DataSource;
 
             // With no category selected, the grid and the query condition stay as they were.

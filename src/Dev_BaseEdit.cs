@@ -327,7 +327,7 @@ namespace ZENLEREX.Client.Dev
 				// The disposal date control may show the literal text "null" for an empty value,
 				// so both "" and "null" count as empty. With the flag cleared a date is rejected,
 				// and with it set the date is required.
-				if(FindControl("ReduceDate").Text.ToString().Trim()!="" && FindControl("ReduceDate").Text.ToString().Trim()!="null")
+				if(FindControl("ReduceDate").Text.Trim()!="" && FindControl("ReduceDate").Text.Trim()!="null")
 				{
 					
 					MessageWindow.Show("未选中\"减少标志\"时,\"减少日期\"必须为空！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -336,7 +336,7 @@ namespace ZENLEREX.Client.Dev
 			}
 			else
 			{
-				if(FindControl("ReduceDate").Text.ToString().Trim()=="" || FindControl("ReduceDate").Text.ToString().Trim()=="null")
+				if(FindControl("ReduceDate").Text.Trim()=="" || FindControl("ReduceDate").Text.Trim()=="null")
 				{
 						
 					MessageWindow.Show("选中\"减少标志\"时,\"减少日期\"不能为空！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
@@ -349,14 +349,14 @@ namespace ZENLEREX.Client.Dev
 			// passes. Equal dates are allowed, e.g. previous 2020-01-01 and next 2020-01-01
 			// passes, but a previous date later than the next one is rejected. DateTime.Parse
 			// throws on text that is not a date.
-			if(FindControl("PrevVerifyDate").Text.ToString().Trim()!="" && FindControl("PrevVerifyDate").Text.ToString().Trim()!="null" && FindControl("NextVerifyDate").Text.ToString().Trim()!="" && FindControl("NextVerifyDate").Text.ToString().Trim()!="null" && DateTime.Parse(FindControl("PrevVerifyDate").Text.ToString().Trim())>DateTime.Parse(FindControl("NextVerifyDate").Text.ToString().Trim()))
+			if(FindControl("PrevVerifyDate").Text.Trim()!="" && FindControl("PrevVerifyDate").Text.Trim()!="null" && FindControl("NextVerifyDate").Text.Trim()!="" && FindControl("NextVerifyDate").Text.Trim()!="null" && DateTime.Parse(FindControl("PrevVerifyDate").Text.Trim())>DateTime.Parse(FindControl("NextVerifyDate").Text.Trim()))
 			{
 				MessageWindow.Show("\"期初下次检验日期\"必须大于等于\"期初上次检验日期\"！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
 			}
 			// Same rule for overhaul dates: both must be filled before they are compared, and the
 			// previous date may not be later than the next.
-			if(FindControl("PrevHeavyRepairDate").Text.ToString().Trim()!="" && FindControl("PrevHeavyRepairDate").Text.ToString().Trim()!="null" && FindControl("NextHeavyRepairDate").Text.ToString().Trim()!="" && FindControl("NextHeavyRepairDate").Text.ToString().Trim()!="null" && DateTime.Parse(FindControl("PrevHeavyRepairDate").Text.ToString().Trim())>DateTime.Parse(FindControl("NextHeavyRepairDate").Text.ToString().Trim()))
+			if(FindControl("PrevHeavyRepairDate").Text.Trim()!="" && FindControl("PrevHeavyRepairDate").Text.Trim()!="null" && FindControl("NextHeavyRepairDate").Text.Trim()!="" && FindControl("NextHeavyRepairDate").Text.Trim()!="null" && DateTime.Parse(FindControl("PrevHeavyRepairDate").Text.Trim())>DateTime.Parse(FindControl("NextHeavyRepairDate").Text.Trim()))
 			{
 				MessageWindow.Show("\"期初下次大修日期\"必须大于等于\"期初上次大修日期\"！",StaticVariable.MessageBoxTitle,MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return;
@@ -595,28 +595,28 @@ namespace ZENLEREX.Client.Dev
 				case Keys.PageDown:
 					// Paging keys need Ctrl held, so plain PageUp, PageDown, Home and End still
 					// reach the input controls.
-					if((int)(Control.ModifierKeys & Keys.Control)==(int)Keys.Control)
+					if((Control.ModifierKeys & Keys.Control)==Keys.Control)
 					{
 						if(DownRowButton.Enabled)
 							DownRowButtonOperation();
 					}
 					break;
 				case Keys.PageUp:
-					if((int)(Control.ModifierKeys & Keys.Control)==(int)Keys.Control)
+					if((Control.ModifierKeys & Keys.Control)==Keys.Control)
 					{
 						if(TopRowButton.Enabled)
 							TopRowButtonOperation();
 					}
 					break;
 				case Keys.Home:
-					if((int)(Control.ModifierKeys & Keys.Control)==(int)Keys.Control)
+					if((Control.ModifierKeys & Keys.Control)==Keys.Control)
 					{
 						if(HeadRowButton.Enabled)
 							HeadRowButtonOperation();
 					}
 					break;
 				case Keys.End:
-					if((int)(Control.ModifierKeys & Keys.Control)==(int)Keys.Control)
+					if((Control.ModifierKeys & Keys.Control)==Keys.Control)
 					{
 						if(EndRowButton.Enabled)
 							EndRowButtonOperation();
@@ -701,7 +701,7 @@ namespace ZENLEREX.Client.Dev
 			ClientSendDataTable.Columns.Add("QueryConnectionType");
 			dr=ClientSendDataTable.NewRow();
 			dr["Name"]="DevCode";
-			dr["Value"]=FindControl("DevCode").Text.ToString().Trim();
+			dr["Value"]=FindControl("DevCode").Text.Trim();
 			dr["FieldName"]="DevCode";
 			dr["DataType"]="0";
 			dr["QueryConnectionType"]="0";
