@@ -157,7 +157,6 @@ namespace ZENLEREX.Client.Dev
         private void DeleteButtonOperation()
         {
             InputComboBox OperationComboBox = (InputComboBox) CommonFunction.FindControl(this,"ArSortCode");
-            DataView CommandDataView = (DataView)OperationComboBox.DataSource;
             if(OperationComboBox.Value.ToString().Trim()== "") return;
             // The delete request carries the selected category code so the server acts within that
             // category.

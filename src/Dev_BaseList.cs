@@ -435,9 +435,8 @@ namespace ZENLEREX.Client.Dev
 				else
 					CommonFunction.FindControl(this, "BillCount").Text = "0";
 			}
-			catch(Exception er)
+			catch(Exception)
 			{
-				string	s=er.Message;
 			}
 		}
 		//窗体加载时

@@ -259,10 +259,8 @@ namespace ZENLEREX.Client.Dev
 			}
 
 			InputComboBox comboBox;
-			DataView dvInputCode;
 
 			comboBox = (InputComboBox)CommonFunction.FindControl(this,"ArSortCode");
-			dvInputCode = (DataView)comboBox.DataSource;
 			if(comboBox.Value.ToString().Trim() == "") {
 				return;
 			}
@@ -311,10 +309,8 @@ namespace ZENLEREX.Client.Dev
 		private void DeleteButtonOperation()
 		{
 			InputComboBox comboBox;
-			DataView dvInputCode;
 
 			comboBox = (InputComboBox)CommonFunction.FindControl(this,"ArSortCode");
-			dvInputCode = (DataView)comboBox.DataSource;
 			if(comboBox.Value.ToString().Trim() == "") {
 				return;
 			}
