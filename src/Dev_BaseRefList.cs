@@ -440,16 +440,16 @@ namespace ZENLEREX.Client.Dev
 				return true;
 			}
 
-			string str;
+			string SecurityName;
 			// Copy, add, update and delete all check this one permission code.
-			str = "Dev_BaseInput_Edit";
+			SecurityName = "Dev_BaseInput_Edit";
 
 			switch(KeyString) {
 				case "CopyButton":
-					return  CommonFunction.Security(str);
+					return  CommonFunction.Security(SecurityName);
 
 				case "AddButton":
-					return CommonFunction.Security(str);
+					return CommonFunction.Security(SecurityName);
 
 				case "UpdateButton":
 					// With no current record, update and delete pass the permission check, and the
@@ -457,14 +457,14 @@ namespace ZENLEREX.Client.Dev
 					if(gridQuery1.Rows.Count == gridQuery1.Rows.Fixed || gridQuery1.Row == gridQuery1.Rows.Fixed - 1) {
 						return true;
 					}
-					return CommonFunction.Security(str);
+					return CommonFunction.Security(SecurityName);
 
 
 				case "DelButton":
 					if(gridQuery1.Rows.Count == gridQuery1.Rows.Fixed || gridQuery1.Row == gridQuery1.Rows.Fixed - 1) {
 						return true;
 					}
-					return CommonFunction.Security(str);
+					return CommonFunction.Security(SecurityName);
 
 				default:
 					return true;
