@@ -57,7 +57,7 @@ namespace ZENLEREX.Client.Dev
 		}
 
         /// <summary>
-        /// Set by the caller; no code shown here reads it.
+        /// Set by the caller; nothing in this form reads it.
         /// </summary>
         bool bBaseText = false;
 		[DescriptionAttribute("是否从设备档案维护中进入")]
